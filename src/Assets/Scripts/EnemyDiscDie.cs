@@ -1,0 +1,89 @@
+using UnityEngine;
+
+public class EnemyDiscDie : MonoBehaviour 
+{
+	public int liveCounter = 2;
+	public GameObject explosiwe;
+	
+	private CatchPoint m_cp = null;
+	private Vector3 m_hitPosition;
+	private bool m_lockHit = false;
+	
+	
+	public void HitMe(CatchPoint c)
+	{
+		m_cp = c;
+		
+		if(c != null)
+		{
+			m_hitPosition = c.transform.position;
+			Invoke("DestroyCatchPoint", 0.20f);
+		}
+		
+		if(m_lockHit)
+		return;
+		
+		m_lockHit = true;
+		
+		Invoke("UnLockHit", 0.25f);
+		
+		if((--liveCounter)<=0)
+		{
+			EnemyDisc_ShowDestroy EDSD = ((EnemyDisc_ShowDestroy)( new GameObject("show destroy (copy)")
+			                                          {
+			                                              transform = {
+			                                                              position = transform.position, 
+			                                                              rotation = transform.rotation
+			                                                          } 
+			                                          }.AddComponent(typeof(EnemyDisc_ShowDestroy)))
+			                               );
+			
+			EDSD.SetExplosiwe(explosiwe, transform);
+			
+			Destroy(gameObject, 0.25f);
+			return;
+		}
+		Transform tme = transform;
+		Transform tFX = transform.FindChild("fx");
+		
+		GameObject add = Instantiate(tFX.gameObject, tme.position, tme.rotation) as GameObject;
+		add.SetActive(true);
+		add.transform.parent = tme;
+		
+		Destroy(add, 2.0f);
+		
+		Invoke("HitForce", 0.25f);
+	}
+	
+	private void DestroyCatchPoint()
+	{
+		if(m_cp == null)return;
+		
+		GameObject g = GameObject.FindWithTag(Tags.guy);
+		m_cp.ShowDestroyLine();
+		g.SendMessage("RemoveCathPoint", m_cp);
+		
+		
+	}
+	
+	private void HitForce()
+	{
+		Vector3 n = (m_hitPosition - transform.position).normalized;
+		rigidbody.AddForce(n*50.0f, ForceMode.Impulse);
+		rigidbody.AddTorque(Random.rotation*Vector3.up*100.0f, ForceMode.Impulse);
+	}
+	
+	private void UnLockHit()
+	{
+		m_lockHit = false;
+	}
+	
+	public void takeAllEnery()
+	{
+		if(liveCounter <= 0)return;
+		
+		liveCounter = 0;
+		m_lockHit   = false;
+		HitMe(null);
+	}
+}
