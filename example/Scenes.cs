@@ -19,7 +19,12 @@ public static class Scenes {
 		Room();
 		CameraShake shake = Cameras();
 		GameObject guy = Guy(shake);
-		Gui(Config(nextLevelName), guy);
+		GuyConfigGUI config = Config(nextLevelName);
+		Hud(config);
+		Timer();
+		Clear();
+		Fade();
+		Pause(config);
 		Generators();
 		Hazards(guy);
 		Enemies();
@@ -180,7 +185,7 @@ public static class Scenes {
 		return config;
 	}
 	
-	static void Gui(GuyConfigGUI config, GameObject guy) {
+	static void Hud(GuyConfigGUI config) {
 		GameGui game = Make("game gui", 0, 0, null, typeof(GameGui)).GetComponent<GameGui>();
 		game.bgImage = Art("hud_bg");
 		game.licznik = Art("counter");
@@ -193,7 +198,9 @@ public static class Scenes {
 		game.counterHideRect = new Rect(10, 10, 100, 40);
 		game.guyConfig = config;
 		config.gameGui = game;
-		
+	}
+	
+	static void Timer() {
 		GameObject t = Make("time stat", 0, 0, null, typeof(TimeStat));
 		t.tag = Tags.time_stat;
 		TimeStat time = t.GetComponent<TimeStat>();
@@ -201,7 +208,9 @@ public static class Scenes {
 		time.allPos = new Rect(650, 10, 140, 40);
 		time.imgPos = new Rect(0, 0, 140, 40);
 		time.txtPos = new Rect(10, 5, 120, 30);
-		
+	}
+	
+	static void Clear() {
 		GameObject c = Make("clear screen", 0, 0, null, typeof(ClearScreen), typeof(Animation));
 		c.tag = Tags.clear;
 		ClearScreen clear = c.GetComponent<ClearScreen>();
@@ -227,7 +236,9 @@ public static class Scenes {
 		clear.rButton = new Rect(440, 450, 80, 80);
 		clear.dBg = clear.d1 = clear.d2 = clear.d3 = clear.dA = clear.dButton = clear.dButtonR = clear.dButtonM = 1;
 		clear.dTxt1 = clear.dTxt2 = clear.dClassTxt = 1;
-		
+	}
+	
+	static void Fade() {
 		GameObject f = Make("fade", 0, 0, null, typeof(FadeInOut), typeof(Animation));
 		f.tag = Tags.fade;
 		FadeInOut fade = f.GetComponent<FadeInOut>();
@@ -237,7 +248,9 @@ public static class Scenes {
 		fade.rc2 = new Rect(400, 0, 400, 600);
 		fade.ain = new AnimationClip { name = "fade_in" };
 		fade.aout = new AnimationClip { name = "fade_out" };
-		
+	}
+	
+	static void Pause(GuyConfigGUI config) {
 		GameObject p = Make("pause", 0, 0, null, typeof(PauseGUI));
 		p.tag = Tags.pause;
 		PauseGUI pause = p.GetComponent<PauseGUI>();

@@ -368,7 +368,7 @@ namespace UnityEngine
 
 		internal static void Send(GameObject g, string name, object value, bool hasValue, bool require)
 		{
-			if (Object.IsNull(g) || !g.activeInHierarchy) return;
+			if (Object.IsNull(g) || g.IsPrefab || !g.activeInHierarchy) return;
 			bool found = false;
 			foreach (Component c in g.m_components.ToArray()) {
 				MethodInfo m = Find(c.GetType(), name);
