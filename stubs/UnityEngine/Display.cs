@@ -51,7 +51,7 @@ namespace UnityEngine
 			}
 		}
 
-		float TanHalf { get { return Mathf.Sin(fieldOfView * 0.5f * Mathf.Deg2Rad) / (float)System.Math.Cos(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
+		float TanHalf { get { return (float)System.Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
 
 		public Ray ScreenPointToRay(Vector3 p)
 		{

@@ -210,7 +210,7 @@ namespace UnityEngine
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
 		public Vector3 localScale { get; set; } = Vector3.one;
 
-		public Transform root { get { return m_parent is null ? this : m_parent.root; } }
+		internal Transform root { get { return m_parent is null ? this : m_parent.root; } }
 
 		public Transform parent {
 			get { return m_parent; }

@@ -10,16 +10,13 @@ namespace UnityEngine
 	[Flags]
 	public enum RigidbodyConstraints
 	{
-		None = 0,
 		FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
 		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112
+		FreezeRotation = 112
 	}
 
 	public class Collider : Component
 	{
-		static int s_count;
-		internal int m_id = ++s_count;
 		public bool isTrigger;
 		public bool enabled = true;
 
@@ -178,7 +175,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject;
-		public Collider collider;
 		public ContactPoint[] contacts;
 	}
 
@@ -272,7 +268,7 @@ namespace UnityEngine
 						if (overlap[k] < overlap[axis]) axis = k;
 					}
 					if (overlap[axis] <= -SKIN) continue;
-					Tuple<Collider, Collider> key = a.m_id < b.m_id ? Tuple.Create(a, b) : Tuple.Create(b, a);
+					Tuple<Collider, Collider> key = Tuple.Create(a, b);
 					bool first = !s_contacts.ContainsKey(key);
 					s_contacts[key] = trigger;
 					seen.Add(key);
@@ -291,8 +287,8 @@ namespace UnityEngine
 						if (db) PushOut(rb, -normal, overlap[axis] * share);
 					}
 					if (first) {
-						Send(a, "OnCollisionEnter", new Collision { gameObject = b.gameObject, collider = b, contacts = new[] { new ContactPoint { point = point, normal = normal } } });
-						Send(b, "OnCollisionEnter", new Collision { gameObject = a.gameObject, collider = a, contacts = new[] { new ContactPoint { point = point, normal = -normal } } });
+						Send(a, "OnCollisionEnter", new Collision { gameObject = b.gameObject, contacts = new[] { new ContactPoint { point = point, normal = normal } } });
+						Send(b, "OnCollisionEnter", new Collision { gameObject = a.gameObject, contacts = new[] { new ContactPoint { point = point, normal = -normal } } });
 					}
 				}
 			foreach (KeyValuePair<Tuple<Collider, Collider>, bool> pair in new List<KeyValuePair<Tuple<Collider, Collider>, bool>>(s_contacts)) {

@@ -162,7 +162,7 @@ namespace UnityEngine
 					if (c is Behaviour && c.m_awoken && ((Behaviour)c).enabled) Call(c, "OnDisable");
 		}
 
-		public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
+		internal static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
 		{
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject clone = Copy(original, null, map);
