@@ -1,6 +1,7 @@
 using UnityEngine;
 
-public class LineBroken : MonoBehaviour {
+public class LineBroken : MonoBehaviour
+{
 	public static readonly float LIVE_TIME = 1.0f;
 	
 	public Vector3 beginPosition;
@@ -9,13 +10,15 @@ public class LineBroken : MonoBehaviour {
 	private LineRenderer m_line;
 	private float m_time;
 	
-	public void Start() {
+	public void Start()
+	{
 		m_line = GetComponent<LineRenderer>();
 		m_time = 0;
 		Destroy(gameObject, LIVE_TIME);
 	}
 	
-	public void Update() {
+	public void Update()
+	{
 		m_time += Time.deltaTime;
 		
 		// Both ends draw in toward the middle of the broken beam

@@ -6,17 +6,21 @@ public class MoveObject2StartPos : MonoBehaviour {
 	public Vector3 startPosition;
 	
 	// Asks every MoveObject2StartPos of the next scene to start to go to its start position
-	public static void Build() {
+	public static void Build()
+	{
 		s_build = true;
 	}
 	
-	public void Start() {
-		if(s_build) {
+	public void Start()
+	{
+		if(s_build)
+		{
 			transform.position = startPosition;
 		}
 	}
 	
-	public void Update() {
+	public void Update()
+	{
 		// The request is used up once the scene has started
 		s_build = false;
 	}
