@@ -314,14 +314,14 @@ namespace UnityEngine
 			Send(b, message, a);
 		}
 
-		// To the collider's object and, when different, its body's object.
+		// To every behaviour, enabled or not, of the collider's object and, when different, its body's object.
 		static void Send(Collider c, string message, object value)
 		{
 			if (!Alive(c)) return;
 			Rigidbody r = c.rigidbody;
 			GameObject g = c.gameObject;
-			Player.Message(g, message, value);
-			if (r != null && r.gameObject != g) Player.Message(r.gameObject, message, value);
+			Player.Send(g, message, value, true, false);
+			if (r != null && r.gameObject != g) Player.Send(r.gameObject, message, value, true, false);
 		}
 	}
 }

@@ -139,25 +139,25 @@ namespace UnityEngine
 			}
 		}
 
-		// Each object of the subtree that is active in the hierarchy, the root first.
-		static List<GameObject> ActiveTree(GameObject g, List<GameObject> into)
+		// Each object of the subtree, the root first; with activeOnly, those active in the hierarchy below the root.
+		static List<GameObject> Tree(GameObject g, bool activeOnly, List<GameObject> into)
 		{
 			into.Add(g);
 			foreach (Transform t in g.transform.m_children)
-				if (t.gameObject.m_active) ActiveTree(t.gameObject, into);
+				if (!activeOnly || t.gameObject.m_active) Tree(t.gameObject, activeOnly, into);
 			return into;
 		}
 
 		internal static void Activate(GameObject g)
 		{
 			if (s_building || g.IsPrefab || !g.activeInHierarchy) return;
-			foreach (GameObject o in ActiveTree(g, new List<GameObject>())) WakeObject(o);
+			foreach (GameObject o in Tree(g, true, new List<GameObject>())) WakeObject(o);
 		}
 
 		internal static void Deactivate(GameObject g)
 		{
 			if (s_building || g.IsPrefab || !g.activeInHierarchy) return;
-			foreach (GameObject o in ActiveTree(g, new List<GameObject>()))
+			foreach (GameObject o in Tree(g, true, new List<GameObject>()))
 				foreach (Component c in o.m_components.ToArray())
 					if (c is Behaviour && c.m_awoken && ((Behaviour)c).enabled) Call(c, "OnDisable");
 		}
@@ -222,9 +222,7 @@ namespace UnityEngine
 			GameObject g = obj as GameObject;
 			if (g != null) {
 				Deactivate(g);
-				List<GameObject> all = new List<GameObject>();
-				Subtree(g, all);
-				foreach (GameObject o in all) {
+				foreach (GameObject o in Tree(g, false, new List<GameObject>())) {
 					foreach (Component c in o.m_components.ToArray())
 						if (c.m_awoken) Call(c, "OnDestroy");
 					foreach (Component c in o.m_components) c.m_destroyed = true;
@@ -241,12 +239,6 @@ namespace UnityEngine
 				k.gameObject.m_components.Remove(k);
 			}
 			obj.m_destroyed = true;
-		}
-
-		static void Subtree(GameObject g, List<GameObject> into)
-		{
-			into.Add(g);
-			foreach (Transform t in g.transform.m_children) Subtree(t.gameObject, into);
 		}
 
 		static void RunDestroys()
@@ -377,12 +369,6 @@ namespace UnityEngine
 				Call(c, m, value, hasValue);
 			}
 			if (!found && require) LogError("SendMessage " + name + " has no receiver!");
-		}
-
-		// A physics message goes to every behaviour, enabled or not.
-		internal static void Message(GameObject g, string name, object value)
-		{
-			if (!Object.IsNull(g) && g.activeInHierarchy) Send(g, name, value, true, false);
 		}
 	}
 }
