@@ -72,6 +72,34 @@ public class RuleTests : Play {
 	}
 	
 	[Fact]
+	public void BeamCrossingGeneratorDocksOnItAndTurnsItOn() {
+		Load();
+		FreeHands();
+		Hold(-14.5f, 1);
+		Host.Click(-14.5f, 7.5f);
+		Host.Put(-10, 1);
+		Player.Play(0.14f);
+		CatchPoint cp = GuyObject.GetComponent<Guy>().GetCatchPoints().First.Value;
+		Assert.True(cp.transform.parent == Named("generator").transform);
+		Assert.Equal(4.4f, cp.transform.position.y, 1);
+		Player.Play(0.2f);
+		Assert.Equal(0, Beams);
+		Assert.NotNull(Named("door"));
+	}
+	
+	[Fact]
+	public void TeleportCutsTheBeamOnABox() {
+		Load();
+		Hold(0, -7);
+		Host.Click(4, -7);
+		Assert.Equal(1, Beams);
+		Named("box").transform.position = new Vector3(8, -6.5f, 0);
+		Player.Frame();
+		Assert.Equal(0, Beams);
+		Assert.Null(Named("box"));
+	}
+	
+	[Fact]
 	public void JumpNeedsASurfaceAndPushesBoxesBack() {
 		Load();
 		Hold(0, -3);
