@@ -15,7 +15,7 @@ namespace UnityEngine
 		FreezeRotation = 112
 	}
 
-	public class Collider : Component
+	public abstract class Collider : Component
 	{
 		public bool isTrigger;
 		public bool enabled = true;
@@ -31,12 +31,8 @@ namespace UnityEngine
 			}
 		}
 
-		internal virtual void Box(out Vector3 center, out Vector3 half, out Quaternion rotation)
-		{
-			center = transform.position;
-			half = Vector3.zero;
-			rotation = transform.rotation;
-		}
+		// The oriented box: its centre, half extents and rotation in the world.
+		internal abstract void Box(out Vector3 center, out Vector3 half, out Quaternion rotation);
 
 		// The world-aligned bounds.
 		internal void Bounds(out Vector3 min, out Vector3 max)
