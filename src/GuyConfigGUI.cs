@@ -78,6 +78,7 @@ public class GuyConfigGUI : MonoBehaviour {
 		};
 		
 		// Create start objects
+		m_guy.SendMessage("SetBeamDistance", beamDistance);
 		ProtectBeam();
 		if(startBeamLeft != Vector3.zero) {
 			m_guy.SendMessage("ThrowBean", startBeamLeft);
@@ -85,8 +86,6 @@ public class GuyConfigGUI : MonoBehaviour {
 		if(startBeamRight != Vector3.zero) {
 			m_guy.SendMessage("ThrowBean", startBeamRight);
 		}
-		
-		m_guy.SendMessage("SetBeamDistance", beamDistance);
 		
 		if(maxLinesCount <= 0) {
 			m_guy.StopThrowsLine();

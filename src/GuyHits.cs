@@ -57,7 +57,7 @@ public class GuyHits : MonoBehaviour {
 	public void TakeEnery(int val = 1) {
 		
 		// Bullets work only with health
-		if(energy < 0) return;
+		if(energy <= 0) return;
 		
 		energy -= val;
 		if(energy <= 0 && gameObject != null) {
@@ -75,6 +75,7 @@ public class GuyHits : MonoBehaviour {
 		string columnTag = c.gameObject.tag;
 		
 		if(columnTag == Tags.guy_hand || columnTag == Tags.bullet) return;
+		if(energy <= 0) return;
 		
 		// Saws or enemies instakill
 		if(columnTag == Tags.saw || columnTag == Tags.enemy) { energy = 0; }

@@ -95,6 +95,7 @@ public class JobTests : Play {
 		Load();
 		Host.Put(-1.5f, -7);
 		Energy = 2;
+		Named("energy").transform.rotation = Quaternion.Euler(0, 0, 180);
 		Player.Play(0.1f);
 		Assert.True(Named("energy").transform.position.x > -4);
 		Player.Play(1);
@@ -243,6 +244,13 @@ public class JobTests : Play {
 		Assert.InRange(platform.position.x, -7.1f, -6.5f);
 		Player.Play(1);
 		Assert.InRange(platform.position.x, -9.5f, -8.5f);
+		
+		fxRotate sweep = new GameObject("sweep", typeof(Rigidbody), typeof(fxRotate)).GetComponent<fxRotate>();
+		sweep.rigidbody.useGravity = false;
+		sweep.startRotation = new Vector3(1, 1, 0);
+		sweep.stopRotation = Vector3.forward;
+		Player.Play(0.5f);
+		Assert.InRange(Vector3.Angle(Vector3.forward, sweep.transform.rotation * Vector3.up), 0, 5);
 	}
 	
 	[Fact]

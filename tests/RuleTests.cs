@@ -173,10 +173,12 @@ public class RuleTests : Play {
 		EnemyDiscDie disc = Find<EnemyDiscDie>();
 		Hold(-5, 1);
 		Host.Click(-5, 5);
+		Host.Click(-5, 5);
 		Assert.Equal(1, disc.liveCounter);
 		Assert.Equal(1, Count("fx (Clone)"));
-		Player.Play(1);
+		Player.Play(0.25f);
 		Assert.Equal(0, Beams);
+		Player.Play(1);
 		Assert.NotEqual(new Vector3(-5, 5, 0), disc.transform.position);
 		
 		Vector3 p = disc.transform.position;

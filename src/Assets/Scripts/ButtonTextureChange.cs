@@ -50,7 +50,7 @@ public class ButtonTextureChange : MonoBehaviour {
 			Ray boxRay      = mCamera.ScreenPointToRay(Input.mousePosition);
 			RaycastHit hit;
 			
-			if(Physics.Raycast(boxRay.origin, (boxRay.direction*ButtonSimple.RAY_DISTANCE), out hit) && hit.collider == collider)
+			if(Physics.Raycast(boxRay.origin, boxRay.direction, out hit, ButtonSimple.RAY_DISTANCE) && hit.collider == collider)
 			{
 				if(audio)
 				{

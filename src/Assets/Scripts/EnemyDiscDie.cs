@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class EnemyDiscDie : MonoBehaviour 
@@ -5,17 +6,16 @@ public class EnemyDiscDie : MonoBehaviour
 	public int liveCounter = 2;
 	public GameObject explosiwe;
 	
-	private CatchPoint m_cp = null;
+	private Queue<CatchPoint> m_cps = new Queue<CatchPoint>();
 	private Vector3 m_hitPosition;
 	private bool m_lockHit = false;
 	
 	
 	public void HitMe(CatchPoint c)
 	{
-		m_cp = c;
-		
 		if(c != null)
 		{
+			m_cps.Enqueue(c);
 			m_hitPosition = c.transform.position;
 			Invoke("DestroyCatchPoint", 0.20f);
 		}
@@ -57,11 +57,12 @@ public class EnemyDiscDie : MonoBehaviour
 	
 	private void DestroyCatchPoint()
 	{
-		if(m_cp == null)return;
+		CatchPoint cp = m_cps.Dequeue();
+		if(cp == null)return;
 		
 		GameObject g = GameObject.FindWithTag(Tags.guy);
-		m_cp.ShowDestroyLine();
-		g.SendMessage("RemoveCathPoint", m_cp);
+		cp.ShowDestroyLine();
+		g.SendMessage("RemoveCathPoint", cp);
 		
 		
 	}

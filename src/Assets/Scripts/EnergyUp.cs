@@ -27,7 +27,7 @@ public class EnergyUp : MonoBehaviour {
 		Vector3 p = p2 - p1;
 		
 		if(p.magnitude < ray) {
-			tme.Translate(p.normalized * (Time.deltaTime * SPEED_MOVE));
+			tme.Translate(p.normalized * (Time.deltaTime * SPEED_MOVE), Space.World);
 		}
 	}
 	

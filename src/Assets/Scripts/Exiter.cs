@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class Exiter : MonoBehaviour {
-	private string nexLevelUnlock;
+	private string nexLevelUnlock = string.Empty;
 	
 	public void Start() {
 		GameObject g = GameObject.FindWithTag(Tags.guy_config);

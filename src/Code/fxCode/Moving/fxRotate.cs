@@ -43,7 +43,7 @@ public class fxRotate : MonoBehaviour
 					this.angleBetwen += itAngle;
 					break;
 				} else {
-					Quaternion q = Quaternion.Euler (this.rotationDirection);
+					Quaternion q = Quaternion.AngleAxis (1f, this.rotationDirection);
 					rvec = q * rvec;
 					this.angleBetwen += 1f;
 				}
@@ -70,7 +70,7 @@ public class fxRotate : MonoBehaviour
 				r *= 0.5f;
 			}
 			float curAngle = Mathf.Lerp (0f, this.angleBetwen, r);
-			this.rme.MoveRotation (this.rotateStart * Quaternion.Euler (this.rotationDirection * curAngle));
+			this.rme.MoveRotation (Quaternion.AngleAxis (curAngle, this.rotationDirection) * this.rotateStart);
 			return;
 		}
 		this.currentTime += Time.deltaTime * this.timeToMove;

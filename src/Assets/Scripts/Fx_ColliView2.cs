@@ -36,6 +36,7 @@ public class Fx_ColliView2 : MonoBehaviour {
 			m.Clear();
 			
 			BoxCollider bc = t.GetComponent<BoxCollider>();
+			if(bc == null) continue;
 			Vector3 v = bc.size;
 			v.x = Mathf.Abs(v.x);
 			v.y = Mathf.Abs(v.y);
