@@ -17,7 +17,11 @@ public static class Program {
 		while((line = Console.ReadLine()) != null) {
 			string[] w = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 			if(w.Length == 0) continue;
-			Print(Run(w));
+			try {
+				Print(Run(w));
+			} catch(Exception e) when(e is IndexOutOfRangeException || e is FormatException || e is OverflowException) {
+				Print(new List<string> { "bad command: " + line });
+			}
 		}
 	}
 	
@@ -109,6 +113,7 @@ public static class Host {
 	// The guy set at the point at rest, as one drags an object in the editor during play
 	public static void Put(float x, float y) {
 		GameObject guy = GameObject.FindWithTag(Tags.guy);
+		if(guy == null) return;
 		guy.transform.position = new Vector3(x, y, 0);
 		guy.rigidbody.velocity = Vector3.zero;
 	}
