@@ -27,7 +27,7 @@ public class Guy : MonoBehaviour {
 	
 	// Position of last clicked
 	private Vector3 m_startMousePos = Vector3.zero;
-	private GameObject m_cuteLineRender = null;
+	private GameObject m_cutLineRender = null;
 	
 	// Current beams
 	private LinkedList<CatchPoint> m_catchPoints = new LinkedList<CatchPoint>();
@@ -200,8 +200,8 @@ public class Guy : MonoBehaviour {
 			Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			
 			if(Physics.Raycast(ray, out hit)) {
-				if(hit.collider.tag == Tags.canvas && m_cuteLineRender != null) {
-					m_cuteLineRender.GetComponent<LineRenderer>().SetPosition(1, hit.point);
+				if(hit.collider.tag == Tags.canvas && m_cutLineRender != null) {
+					m_cutLineRender.GetComponent<LineRenderer>().SetPosition(1, hit.point);
 				}
 			}
 		}
@@ -210,7 +210,7 @@ public class Guy : MonoBehaviour {
 		// Cutting line
 		if(Input.GetMouseButtonUp(0) && m_mousePressed) {
 			m_mousePressed = false;
-			Destroy(m_cuteLineRender);
+			Destroy(m_cutLineRender);
 			// If cutting
 			if(Time.time - m_pressedButtonTime > 0.05f) {
 				RaycastHit startCutHit, endCutHit;
@@ -222,7 +222,7 @@ public class Guy : MonoBehaviour {
 				if(Physics.Raycast(endCutRay, out endCutHit) && endCutHit.collider.tag == Tags.canvas) {
 					if(Physics.Raycast(startCutRay, out startCutHit) && startCutHit.collider.tag == Tags.canvas) {
 						if((startCutHit.point - endCutHit.point).magnitude > 1.2f) {
-							bool isCursred = false;
+							bool isCut = false;
 							bool restartCutting = true;
 							while(restartCutting) {
 								restartCutting = false;
@@ -231,7 +231,7 @@ public class Guy : MonoBehaviour {
 										c.SendMessage("ShowDestroyLine");
 										m_catchPoints.Remove(c);
 										Destroy(c.gameObject);
-										isCursred = true;
+										isCut = true;
 										// Generate event
 										if(eventCutLine != null){
 											eventCutLine();
@@ -243,7 +243,7 @@ public class Guy : MonoBehaviour {
 									}
 								}
 							}
-							if (isCursred) {
+							if (isCut) {
 								// After all recalculate height
 								foreach(CatchPoint c in m_catchPoints) {
 									c.CalculateDistance(0.95f);
@@ -324,14 +324,14 @@ public class Guy : MonoBehaviour {
 	
 	private LineRenderer MakeNewCutLine(RaycastHit hit) {
 		DestroyCutLine();
-		m_cuteLineRender = new GameObject("cut line [instance]", typeof(LineRenderer));
-		m_cuteLineRender.transform.position = hit.point;
-		return m_cuteLineRender.GetComponent<LineRenderer>();
+		m_cutLineRender = new GameObject("cut line [instance]", typeof(LineRenderer));
+		m_cutLineRender.transform.position = hit.point;
+		return m_cutLineRender.GetComponent<LineRenderer>();
 	}
 	
 	private void DestroyCutLine() {
-		if(m_cuteLineRender != null) {
-			Destroy(m_cuteLineRender);
+		if(m_cutLineRender != null) {
+			Destroy(m_cutLineRender);
 		}
 	}
 }

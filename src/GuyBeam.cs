@@ -47,6 +47,6 @@ public class GuyBeam : MonoBehaviour {
 	private Vector3 m_backupScale = Vector3.zero;
 	// A buffer for storing the change
 	private Vector3 m_endScale;
-	// View norey
+	// View of no ray
 	private GameObject m_norayFar;
 }

@@ -109,7 +109,7 @@ public class GuyConfigGUI : MonoBehaviour {
 	
 	public static void SaveAClassLevel(string levelName) {
 		TimeStat.LevelNumber ln = TimeStat.GetLevelNumber(levelName);
-		TimeStat timeSat = GameObject.FindWithTag(Tags.time_stat).GetComponent<TimeStat>();
+		TimeStat timeStat = GameObject.FindWithTag(Tags.time_stat).GetComponent<TimeStat>();
 		if(ln == null) return;
 		
 		string prefText = string.Format(PROF_A_CLASS, ln.word, ln.level);
@@ -118,12 +118,12 @@ public class GuyConfigGUI : MonoBehaviour {
 		string[] time = GameObject.FindWithTag(Tags.guy_config).GetComponent<GuyConfigGUI>().aClassLevel.Split(new char[]{':'});
 		float aTime = float.Parse(time[0]) * 60 + float.Parse(time[1]) + float.Parse(time[2])/100;
 		
-		if(timeSat.CurrentTime <= aTime && isA == 0) {
+		if(timeStat.CurrentTime <= aTime && isA == 0) {
 			PlayerPrefs.SetInt(prefText, 1);
 		}
 	}
 	
-	public static bool LodaAClassLevel(string levelName) {
+	public static bool LoadAClassLevel(string levelName) {
 		if(levelName == null) return false;
 		TimeStat.LevelNumber ln = TimeStat.GetLevelNumber(levelName);
 		if(ln == null) return false;

@@ -20,7 +20,7 @@ public class GuyHands : MonoBehaviour {
 	private Transform tme;
 	private Transform fillPlane;
 	
-	// Skats of inerropalition
+	// Steps of interpolation
 	private float stepToBoll;
 	private Quaternion lastDir;
 	

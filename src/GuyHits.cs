@@ -72,20 +72,20 @@ public class GuyHits : MonoBehaviour {
 	/// A <see cref="Collision"/>
 	/// </param>
 	public void OnCollisionEnter(Collision c) {
-		string columnTag = c.gameObject.tag;
+		string otherTag = c.gameObject.tag;
 		
-		if(columnTag == Tags.guy_hand || columnTag == Tags.bullet) return;
+		if(otherTag == Tags.guy_hand || otherTag == Tags.bullet) return;
 		if(energy <= 0) return;
 		
 		// Saws or enemies instakill
-		if(columnTag == Tags.saw || columnTag == Tags.enemy) { energy = 0; }
+		if(otherTag == Tags.saw || otherTag == Tags.enemy) { energy = 0; }
 		
 		// Direction of hit
 		Vector3 dirElements = Vector3.zero;
 		Vector3 direction = Vector3.zero;
 		
 		// Case when puts pressure
-		if(columnTag == Tags.yello_wall || columnTag == Tags.enemy_spider) { 
+		if(otherTag == Tags.yello_wall || otherTag == Tags.enemy_spider) { 
 						
 			dirElements = (c.contacts[0].point - transform.position).normalized;
 			direction = FindForceDirection(dirElements);
@@ -99,7 +99,7 @@ public class GuyHits : MonoBehaviour {
 		if(energy <= 0 && gameObject != null) {
 			DestroyGuy(c.contacts[0].point, dirElements);
 		}
-		else if (columnTag == Tags.yello_wall || columnTag == Tags.enemy_spider) {
+		else if (otherTag == Tags.yello_wall || otherTag == Tags.enemy_spider) {
 			rigidbody.AddForce(direction * 10, ForceMode.VelocityChange);
 			
 			GameObject o = Instantiate(sparks, c.contacts[0].point, Quaternion.identity) as GameObject;

@@ -9,7 +9,7 @@ public class ShortGripWall : MonoBehaviour
 	public float offsetTime = 3;
 	private bool stop = true;
 	private CatchPoint cPoint;
-	private Vector3 cachPosition;
+	private Vector3 catchPosition;
 	private GameObject iSpark;
 	public GameObject spark;
 	public GameObject guy;
@@ -37,25 +37,25 @@ public class ShortGripWall : MonoBehaviour
 				guy.SendMessage ("SparkHit");
 				cPoint.ShowDestroyLine ();
 				guy.SendMessage ("RemoveCathPoint", cPoint);
-				guy.rigidbody.AddForce ((guy.transform.position - cachPosition).normalized * 5, ForceMode.Impulse);
+				guy.rigidbody.AddForce ((guy.transform.position - catchPosition).normalized * 5, ForceMode.Impulse);
 				if (hitSparks != null) {
-					GameObject glp = (GameObject)Instantiate (hitSparks, iSpark.transform.position, transform.rotation);
-					glp.SetActive (true);
-					Destroy (glp, 2f);
+					GameObject hitClone = (GameObject)Instantiate (hitSparks, iSpark.transform.position, transform.rotation);
+					hitClone.SetActive (true);
+					Destroy (hitClone, 2f);
 				}
 				if (iSpark != null)
 					Destroy (iSpark);
 				Destroy (gameObject);
 				return;
 			} else {
-				iSpark.transform.position = Vector3.Lerp (cachPosition, guy.transform.position, timer / timeConnect);
+				iSpark.transform.position = Vector3.Lerp (catchPosition, guy.transform.position, timer / timeConnect);
 			}
 		}
 	}
 
 	public void Connect (Vector3 position, CatchPoint cp)
 	{
-		cachPosition = position;
+		catchPosition = position;
 		isConnect = true;
 		timer = 0;
 		cPoint = cp;

@@ -8,27 +8,27 @@ public class ShortGripWallRoot : MonoBehaviour
 	public GameObject hitSparks;
 	public float timeConnect = 3;
 	public float offsetTime = 3;
-	private LinkedList<ShortGripWall> sorts = new LinkedList<ShortGripWall> ();
+	private LinkedList<ShortGripWall> grips = new LinkedList<ShortGripWall> ();
 
 	public void Connect (Vector3 position, CatchPoint cp)
 	{
-		GameObject createSpark = new GameObject ("short grip wall");
-		ShortGripWall sgw = (ShortGripWall)createSpark.AddComponent (typeof(ShortGripWall));
-		createSpark.transform.parent = transform;
+		GameObject gripObject = new GameObject ("short grip wall");
+		ShortGripWall sgw = (ShortGripWall)gripObject.AddComponent (typeof(ShortGripWall));
+		gripObject.transform.parent = transform;
 		sgw.spark = spark;
 		sgw.guy = guy;
 		sgw.timeConnect = timeConnect;
 		sgw.offsetTime = offsetTime;
 		sgw.Connect (position, cp);
 		sgw.hitSparks = hitSparks;
-		sorts.AddFirst (sgw);
+		grips.AddFirst (sgw);
 	}
 
 	public void Disconnect (CatchPoint cp)
 	{
-		foreach (var sgw in sorts) {
+		foreach (var sgw in grips) {
 			if (sgw.IsThisCatch (cp)) {
-				sorts.Remove (sgw);
+				grips.Remove (sgw);
 				sgw.Disconnect ();
 				return;
 			}

@@ -37,9 +37,9 @@ public class Teleport : MonoBehaviour
 			showObjPos = obj.transform.position;
 			goToPoint.GetComponent<Teleport> ().obj = obj;
 			obj.transform.position = goToPoint.transform.position;
-			GameObject go1 = (GameObject)Instantiate (objIn, showObjPos, Quaternion.identity);
-			go1.SetActive (true);
-			Destroy (go1, 2);
+			GameObject inClone = (GameObject)Instantiate (objIn, showObjPos, Quaternion.identity);
+			inClone.SetActive (true);
+			Destroy (inClone, 2);
 			Invoke ("showObjOut", TIME_TO_SHOW);
 			Invoke ("showObj", TIME_TO_SHOW + 0.5f);
 		}
@@ -60,9 +60,9 @@ public class Teleport : MonoBehaviour
 
 	private void showObjOut ()
 	{		
-		GameObject go2 = (GameObject)Instantiate (objOut, goToPoint.transform.position, Quaternion.identity);
-		go2.SetActive (true);
-		Destroy (go2, 2);
+		GameObject outClone = (GameObject)Instantiate (objOut, goToPoint.transform.position, Quaternion.identity);
+		outClone.SetActive (true);
+		Destroy (outClone, 2);
 	}
 
 	private void CutRayOnPhysicBox (GameObject g)

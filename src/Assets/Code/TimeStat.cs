@@ -44,11 +44,11 @@ public class TimeStat : GuiRoot
 		GUI.skin = skin;
 		GUI.depth = 14;
 		GUI.matrix = Matrix4x4.Scale (new Vector3 (q, q, 1));
-		int s = (int)(time * 100);
-		int m = s / 6000;
-		int ms = (s % 6000) / 100;
-		int sc = s % 100;
-		string timeStr = string.Format ("{0:00}:{1:00}:{2:00}", m, ms, sc); 
+		int t = (int)(time * 100);
+		int m = t / 6000;
+		int s = (t % 6000) / 100;
+		int ms = t % 100;
+		string timeStr = string.Format ("{0:00}:{1:00}:{2:00}", m, s, ms); 
 		GUI.BeginGroup (allPos);
 		GUI.DrawTexture (imgPos, img);
 		GUI.Label (txtPos, timeStr);
@@ -97,11 +97,11 @@ public class TimeStat : GuiRoot
 		LevelNumber ln = GetLevelNumber (Application.loadedLevelName);
 		if (ln == null)
 			return;
-		string curTime = string.Format (USER_PREF_LEVEL_TIME, ln.word, ln.level);
-		float val = PlayerPrefs.GetFloat (curTime, 100000f);
+		string bestTimeKey = string.Format (USER_PREF_LEVEL_TIME, ln.word, ln.level);
+		float bestTime = PlayerPrefs.GetFloat (bestTimeKey, 100000f);
 		PlayerPrefs.SetFloat (PREF_CURENT_TIME, time);
-		if (time < val) {
-			PlayerPrefs.SetFloat (curTime, time);
+		if (time < bestTime) {
+			PlayerPrefs.SetFloat (bestTimeKey, time);
 		}
 	}
 }

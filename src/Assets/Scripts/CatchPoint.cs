@@ -66,11 +66,11 @@ public class CatchPoint : MonoBehaviour
 	
 	Dock m_dock;
 	
-	GuyHands m_heand;
+	GuyHands m_hand;
 	float m_showLineTime;
 	float m_distance;
-	float m_tikCheckBreake;
-	float m_beamSmollDistanceTime;
+	float m_tickCheckBreak;
+	float m_beamSmallDistanceTime;
 	
 	public void CalculateDistance(float scale)
 	{
@@ -85,25 +85,25 @@ public class CatchPoint : MonoBehaviour
 	
 	public void TakeHand(GuyHands g)
 	{
-		m_heand = g;
+		m_hand = g;
 	}
 	
 	public void ShowDestroyLine()
 	{
 		if(fx_lineBroken != null && this != null && gameObject != null)
 		{
-			GameObject lineBroken_ = Instantiate(fx_lineBroken, 
+			GameObject lineBroken = Instantiate(fx_lineBroken, 
 												 transform.position, 
 												 Quaternion.identity) as GameObject;
 			
-			lineBroken_.SetActive(true);
+			lineBroken.SetActive(true);
 			
-			LineBroken lb = lineBroken_.GetComponent<LineBroken>();
+			LineBroken lb = lineBroken.GetComponent<LineBroken>();
 			
 			lb.beginPosition = m_lineRPointA;
 			lb.endPosition   = m_lineRPointB;
 			
-			LineRenderer lr = lineBroken_.GetComponent<LineRenderer>();
+			LineRenderer lr = lineBroken.GetComponent<LineRenderer>();
 			lr.SetPosition(0, m_lineRPointA);
 			lr.SetPosition(1, m_lineRPointB);
 			
@@ -138,9 +138,9 @@ public class CatchPoint : MonoBehaviour
 			Destroy(m_showSharks);
 		}
 		
-		if(m_heand != null)
+		if(m_hand != null)
 		{
-			m_heand.beam = null;
+			m_hand.beam = null;
 		}
 	}
 	
@@ -148,7 +148,7 @@ public class CatchPoint : MonoBehaviour
 	{
 		if(m_gobject == null)return;
 		
-		CheckBreake();
+		TimedCheckBreak();
 		
 		Snap();
 	}
@@ -159,12 +159,12 @@ public class CatchPoint : MonoBehaviour
 	}
 	
 	
-	private void CheckBreake()
+	private void TimedCheckBreak()
 	{
-		m_tikCheckBreake += Time.deltaTime;
-		if(m_tikCheckBreake >= TIME_UPDATE_BREAK)
+		m_tickCheckBreak += Time.deltaTime;
+		if(m_tickCheckBreak >= TIME_UPDATE_BREAK)
 		{
-			m_tikCheckBreake = 0.0f;
+			m_tickCheckBreak = 0.0f;
 			if(!CheckBreak(m_tobject.position, m_tme.position))
 			{
 				CheckBreak(m_tme.position, m_tobject.position);
@@ -209,14 +209,14 @@ public class CatchPoint : MonoBehaviour
 			
 		if(distance < TO_LONG_RAY)
 		{
-			m_beamSmollDistanceTime += Time.deltaTime;
-			if(m_beamSmollDistanceTime > 1.15f)
+			m_beamSmallDistanceTime += Time.deltaTime;
+			if(m_beamSmallDistanceTime > 1.15f)
 			{
 				GameObject.FindWithTag(Tags.guy).SendMessage("RemoveCathPoint", this);
 				return;
 			}
 		}else{
-			m_beamSmollDistanceTime = 0.0f;
+			m_beamSmallDistanceTime = 0.0f;
 		}
 		
 		if((distance - m_beamDistance) > TO_LONG_RAY)
@@ -434,7 +434,7 @@ public class CatchPoint : MonoBehaviour
 			m_lineR = GetComponent<LineRenderer>();
 		}
 		
-		if(m_tme != null && m_tobject != null && m_heand != null)
+		if(m_tme != null && m_tobject != null && m_hand != null)
 		{
 			if(m_showLineTime < 1.0f)
 			{
@@ -446,7 +446,7 @@ public class CatchPoint : MonoBehaviour
 				m_showSharks.SetActive(true);
 			}
 					
-			Vector3 pos = m_heand.GetPosition;
+			Vector3 pos = m_hand.GetPosition;
 			
 			m_lineR.SetPosition(0, m_lineRPointA = Vector3.Lerp(pos, m_tme.position, m_showLineTime));
 			m_lineR.SetPosition(1, m_lineRPointB = pos);

@@ -152,6 +152,6 @@ public class ClearScreen : GuiRoot {
 	{
 		enabled = true;
 		animation.Play();
-		isAClassLevel = GuyConfigGUI.LodaAClassLevel(Application.loadedLevelName);
+		isAClassLevel = GuyConfigGUI.LoadAClassLevel(Application.loadedLevelName);
 	}
 }

@@ -23,11 +23,11 @@ public class GeneratorTrigger : MonoBehaviour {
 	}
 	
 	public void LateUpdate() {
-		int f = insideObjects.Count;
+		int insideCount = insideObjects.Count;
 		
-		if(!somethingInside && f > 0) {
+		if(!somethingInside && insideCount > 0) {
 			swichOn();
-		} else if(somethingInside && f <= 0 && isSwitcher) {
+		} else if(somethingInside && insideCount <= 0 && isSwitcher) {
 			if((insideTimerCount -= Time.deltaTime) <= 0) {
 				swichOff();
 			}

@@ -19,8 +19,8 @@ public class camera_perspective_view : MonoBehaviour
 	private float mouseScrollDown;
 	public int zoomSteps = 4;
 	public int zoomCurrent = 2;
-	private float nexZoomCurrent = 2f;
-	private float _zoomCurrent = 2f;
+	private float nextZoomCurrent = 2f;
+	private float smoothZoomCurrent = 2f;
 	private Vector3 backupGuyPosition = Vector3.zero;
 	private Vector3 lastMoveScale = Vector3.zero;
 
@@ -77,8 +77,8 @@ public class camera_perspective_view : MonoBehaviour
 		guy = GameObject.FindWithTag (Tags.guy).transform;
 		cameraFirstPosition = cameraMain.position;
 		groundScale = ground.lossyScale;
-		_zoomCurrent = (float)zoomCurrent;
-		nexZoomCurrent = _zoomCurrent;
+		smoothZoomCurrent = (float)zoomCurrent;
+		nextZoomCurrent = smoothZoomCurrent;
 		Vector3 groundPos = ground.position;
 		Vector3 upPos = up.position;
 		float step = Mathf.Abs (groundPos.z - upPos.z) / zoomSteps;
@@ -104,23 +104,23 @@ public class camera_perspective_view : MonoBehaviour
 				if (mouseScrollUp < -MOUSE_SCROLL_PARAM) {
 					mouseScrollUp = 0;
 					mouseScrollDown = 0;
-					nexZoomCurrent++;
+					nextZoomCurrent++;
 				}
 			} else if (ms > 0) {
 				mouseScrollDown += ms;
 				if (mouseScrollDown > MOUSE_SCROLL_PARAM) {
 					mouseScrollUp = 0;
 					mouseScrollDown = 0;
-					nexZoomCurrent--;
+					nextZoomCurrent--;
 				}
 			}
-			if (nexZoomCurrent < 1) {
-				nexZoomCurrent = 1;
+			if (nextZoomCurrent < 1) {
+				nextZoomCurrent = 1;
 			}
-			if (nexZoomCurrent > zoomSteps - 1) {
-				nexZoomCurrent = zoomSteps - 1;
+			if (nextZoomCurrent > zoomSteps - 1) {
+				nextZoomCurrent = zoomSteps - 1;
 			}
-			zoomCurrent = (int)nexZoomCurrent;
+			zoomCurrent = (int)nextZoomCurrent;
 			this.PutCameraToCurrentPosition ();
 		}
 		if (guy != null)
@@ -129,8 +129,8 @@ public class camera_perspective_view : MonoBehaviour
 
 	private void PutCameraToCurrentPosition ()
 	{		
-		float ts = (_zoomCurrent = Mathf.Lerp ((float)_zoomCurrent, nexZoomCurrent, Time.deltaTime * SPEED_OZ)) / (float)zoomSteps;
-		position = Vector3.Lerp (position, posPoints [(int)nexZoomCurrent - 1], Time.deltaTime * SPEED_OZ);
+		float ts = (smoothZoomCurrent = Mathf.Lerp ((float)smoothZoomCurrent, nextZoomCurrent, Time.deltaTime * SPEED_OZ)) / (float)zoomSteps;
+		position = Vector3.Lerp (position, posPoints [(int)nextZoomCurrent - 1], Time.deltaTime * SPEED_OZ);
 		position.x = position.y = 0f;
 		Vector3 guyPos = guy != null ? guy.position : backupGuyPosition;
 		guyPos.z = 0;

@@ -6,7 +6,7 @@ public class fxMove : MonoBehaviour
 	public float offsetTime;
 	public float stopTime;
 	public bool isLinearMove;
-	private Vector3 cellStop = Vector3.zero;
+	private Vector3 lastStop = Vector3.zero;
 	private Vector3 startTr;
 	private Vector3 stopTr;
 	private float timer;
@@ -52,12 +52,12 @@ public class fxMove : MonoBehaviour
 		}
 		Vector3 pos = transform.position;
 		transform.GetChild (2).rigidbody.MovePosition (pos + Vector3.Lerp (startTr, stopTr, r));
-		if ((startTr - transform.GetChild (2).localPosition).magnitude < 0.5f && (cellStop - startTr).magnitude >= 0.5f) {
+		if ((startTr - transform.GetChild (2).localPosition).magnitude < 0.5f && (lastStop - startTr).magnitude >= 0.5f) {
 			currStopTime = stopTime;
-			cellStop = startTr;
-		} else if ((stopTr - transform.GetChild (2).localPosition).magnitude < 0.5f && (cellStop - stopTr).magnitude >= 0.5f) {
+			lastStop = startTr;
+		} else if ((stopTr - transform.GetChild (2).localPosition).magnitude < 0.5f && (lastStop - stopTr).magnitude >= 0.5f) {
 			currStopTime = stopTime;
-			cellStop = stopTr;
+			lastStop = stopTr;
 		}
 	}
 }

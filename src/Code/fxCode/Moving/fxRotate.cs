@@ -10,7 +10,7 @@ public class fxRotate : MonoBehaviour
 	public float timeToMove = 1f;
 	public bool linearMove = true;
 	private Vector3 rotationDirection = Vector3.forward;
-	private float angleBetwen;
+	private float angleBetween;
 	private float time;
 	private float currentTime;
 	private Quaternion rotateStart;
@@ -36,16 +36,16 @@ public class fxRotate : MonoBehaviour
 		if (this.moveBetweenVectors) {
 			this.rotationDirection = Vector3.Cross (this.startRotation, this.stopRotation).normalized * (this.opposite ? -1f : 1f);
 			Vector3 rvec = this.startRotation;
-			this.angleBetwen = 0f;
-			while (this.angleBetwen < 360f) {
+			this.angleBetween = 0f;
+			while (this.angleBetween < 360f) {
 				float itAngle = Mathf.Abs (Vector3.Angle (rvec, this.stopRotation));
 				if (itAngle < 1f) {
-					this.angleBetwen += itAngle;
+					this.angleBetween += itAngle;
 					break;
 				} else {
 					Quaternion q = Quaternion.AngleAxis (1f, this.rotationDirection);
 					rvec = q * rvec;
-					this.angleBetwen += 1f;
+					this.angleBetween += 1f;
 				}
 			}
 			this.rotateStart = Quaternion.FromToRotation (Vector3.up, this.startRotation);
@@ -69,7 +69,7 @@ public class fxRotate : MonoBehaviour
 				r = 1f - Mathf.Sin (3.14159274f * Mathf.PingPong (this.currentTime / (this.timeToMove * 0.5f), 1f) + 1.57079637f);
 				r *= 0.5f;
 			}
-			float curAngle = Mathf.Lerp (0f, this.angleBetwen, r);
+			float curAngle = Mathf.Lerp (0f, this.angleBetween, r);
 			this.rme.MoveRotation (Quaternion.AngleAxis (curAngle, this.rotationDirection) * this.rotateStart);
 			return;
 		}
