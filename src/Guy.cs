@@ -123,10 +123,8 @@ public class Guy : MonoBehaviour {
 			return;
 		}
 		
-		int count = m_catchPoints.Count;
 		c.SendMessage("ShowDestroyLine");
-		if(!m_catchPoints.Remove(c)) {
-		}
+		m_catchPoints.Remove(c);
 		
 		Destroy(c.gameObject);
 	}
@@ -139,8 +137,7 @@ public class Guy : MonoBehaviour {
 		set {
 			m_excludedAreas = new Rect[value.Length];
 			for(int i = 0, l = value.Length; i < l; i++) {
-				Rect r = value[i].OccupiedArea;
-				m_excludedAreas[i] = r;
+				m_excludedAreas[i] = value[i].OccupiedArea;
 			}
 		}
 	}

@@ -66,7 +66,7 @@ public class GuyHands : MonoBehaviour {
 		// Если не задано
 		else {
 			Vector3 dir = (tboll.position - tme.position);
-			tme.rotation = Quaternion.Lerp(lastDir, Quaternion.FromToRotation(Quaternion.identity * Vector3.left, dir), stepToBoll);
+			tme.rotation = Quaternion.Lerp(lastDir, Quaternion.FromToRotation(Vector3.left, dir), stepToBoll);
 			if(stepToBoll < 1) {
 				stepToBoll += Time.deltaTime * 2f;
 			}

@@ -33,7 +33,7 @@ public class SoundCheck : MonoBehaviour
 
 	public static bool Enabled {
 		get {
-			return  (PlayerPrefs.GetInt (PROF_SOUND_CHECK, 0) == 0) ? true : false;
+			return PlayerPrefs.GetInt (PROF_SOUND_CHECK, 0) == 0;
 		}
 		set {
 			PlayerPrefs.SetInt (PROF_SOUND_CHECK, value ? 0 : 1);

@@ -151,7 +151,6 @@ namespace UnityEngine
 		public Animation animation { get { return m_gameObject.animation; } }
 		public AudioSource audio { get { return m_gameObject.audio; } }
 
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return m_gameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : Component { return m_gameObject.GetComponents<T>(); }
 

@@ -13,7 +13,7 @@ public class CameraDetailLevel : MonoBehaviour {
 		get
 		{
 			int ibool = PlayerPrefs.GetInt(PREFERENCE_HIGHT_LOW_DETAILS, 1); 
-			return (ibool == 1) ? true : false;
+			return ibool == 1;
 		}
 		
 		set

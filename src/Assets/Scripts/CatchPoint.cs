@@ -204,9 +204,6 @@ public class CatchPoint : MonoBehaviour
 		
 		Transform p = m_tme.parent;
 		
-		bool HasParent = false;
-		bool HasJoint  = false;
-			
 		if(distance < TO_LONG_RAY)
 		{
 			m_beamSmallDistanceTime += Time.deltaTime;
@@ -256,7 +253,6 @@ public class CatchPoint : MonoBehaviour
 			Rigidbody r = m_tme.parent.rigidbody;
 			if(r != null)
 			{
-				HasParent = true;
 				r.AddForce((p.position - m_tme.position).normalized*6.0f);
 			}
 		}
@@ -264,7 +260,6 @@ public class CatchPoint : MonoBehaviour
 		if(m_dock != null && m_dock.fJoint != null)
 		{
 			Vector3 force = (m_tobject.position - m_tme.position).normalized*35.0f;
-			HasJoint = true;
 			if(distance > m_distance*0.8f)
 			{
 				m_dock.fJoint.connectedBody.AddForceAtPosition(force, m_tme.position, ForceMode.Force);
@@ -460,10 +455,10 @@ public class CatchPoint : MonoBehaviour
                                                      Vector3 p3, 
                                                      Vector3 p4) 
 	{
-		Vector2 p11 = (Vector2)p1;
-		Vector2 p12 = (Vector2)p2;
-		Vector2 p13 = (Vector2)p3;
-		Vector2 p14 = (Vector2)p4;
+		Vector2 p11 = p1;
+		Vector2 p12 = p2;
+		Vector2 p13 = p3;
+		Vector2 p14 = p4;
 		
 		Vector2 a = p12-p11;
 		Vector2 b = p13-p14;
@@ -475,10 +470,7 @@ public class CatchPoint : MonoBehaviour
 		float betaDenominator  = a.y*b.x - a.x*b.y;
 		
 		
-		bool doIntersect = true;
-					
-		doIntersect =  
-			(!(alphaDenominator == 0 || betaDenominator == 0));
+		bool doIntersect = !(alphaDenominator == 0 || betaDenominator == 0);
 		
 		if (doIntersect)
 		{

@@ -45,7 +45,7 @@ public class ClearScreen : GuiRoot {
 	
 	public void OnEnable()
 	{
-		((PauseGUI)GameObject.FindWithTag(Tags.pause).GetComponent(typeof(PauseGUI))).enabled = false;
+		GameObject.FindWithTag(Tags.pause).GetComponent<PauseGUI>().enabled = false;
 	}
 	
 	public void Update () 

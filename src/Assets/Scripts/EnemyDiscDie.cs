@@ -29,14 +29,10 @@ public class EnemyDiscDie : MonoBehaviour
 		
 		if((--liveCounter)<=0)
 		{
-			EnemyDisc_ShowDestroy EDSD = ((EnemyDisc_ShowDestroy)( new GameObject("show destroy (copy)")
-			                                          {
-			                                              transform = {
-			                                                              position = transform.position, 
-			                                                              rotation = transform.rotation
-			                                                          } 
-			                                          }.AddComponent(typeof(EnemyDisc_ShowDestroy)))
-			                               );
+			GameObject showDestroy = new GameObject("show destroy (copy)");
+			showDestroy.transform.position = transform.position;
+			showDestroy.transform.rotation = transform.rotation;
+			EnemyDisc_ShowDestroy EDSD = showDestroy.AddComponent<EnemyDisc_ShowDestroy>();
 			
 			EDSD.SetExplosiwe(explosiwe, transform);
 			

@@ -19,7 +19,7 @@ public class Fx_ColliView2 : MonoBehaviour {
 			
 			Gizmos.color = colorAny;
 			Gizmos.matrix = t.localToWorldMatrix;
-			Gizmos.DrawCube(Vector3.zero + bc.center, bc.size);			
+			Gizmos.DrawCube(bc.center, bc.size);			
 		}
 	}
 	
@@ -41,7 +41,8 @@ public class Fx_ColliView2 : MonoBehaviour {
 			v.x = Mathf.Abs(v.x);
 			v.y = Mathf.Abs(v.y);
 			v.z = Mathf.Abs(v.z);
-			bc.size = v;Vector3 center = bc.center;
+			bc.size = v;
+			Vector3 center = bc.center;
 			Vector3 size = bc.size;
 			m.vertices = new Vector3[] {
 				new Vector3( 0.5f*size.x+center.x,-0.5f*size.y+center.y, 0.5f*size.z+center.z),

@@ -53,7 +53,7 @@ public class camera_perspective_view : MonoBehaviour
 			Gizmos.DrawSphere (cameraStep, 1.55f);
 			cur++;
 		}
-		float ts = (float)zoomCurrent / (float)zoomSteps;
+		float ts = (float)zoomCurrent / zoomSteps;
 		Color c = Color.yellow;
 		c.a = 0.35f;
 		Gizmos.color = c;
@@ -77,7 +77,7 @@ public class camera_perspective_view : MonoBehaviour
 		guy = GameObject.FindWithTag (Tags.guy).transform;
 		cameraFirstPosition = cameraMain.position;
 		groundScale = ground.lossyScale;
-		smoothZoomCurrent = (float)zoomCurrent;
+		smoothZoomCurrent = zoomCurrent;
 		nextZoomCurrent = smoothZoomCurrent;
 		Vector3 groundPos = ground.position;
 		Vector3 upPos = up.position;
@@ -92,7 +92,7 @@ public class camera_perspective_view : MonoBehaviour
 		mouseScrollDown = 0;
 		lastMoveScale = cameraMain.position - cameraFirstPosition;
 		lastMoveScale.z = 0;
-		lastMoveScale *= 1 - (float)zoomCurrent / (float)zoomSteps;
+		lastMoveScale *= 1 - (float)zoomCurrent / zoomSteps;
 	}
 
 	public void Update ()
@@ -129,7 +129,7 @@ public class camera_perspective_view : MonoBehaviour
 
 	private void PutCameraToCurrentPosition ()
 	{		
-		float ts = (smoothZoomCurrent = Mathf.Lerp ((float)smoothZoomCurrent, nextZoomCurrent, Time.deltaTime * SPEED_OZ)) / (float)zoomSteps;
+		float ts = (smoothZoomCurrent = Mathf.Lerp (smoothZoomCurrent, nextZoomCurrent, Time.deltaTime * SPEED_OZ)) / zoomSteps;
 		position = Vector3.Lerp (position, posPoints [(int)nextZoomCurrent - 1], Time.deltaTime * SPEED_OZ);
 		position.x = position.y = 0f;
 		Vector3 guyPos = guy != null ? guy.position : backupGuyPosition;
