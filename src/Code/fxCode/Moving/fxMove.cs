@@ -45,7 +45,7 @@ public class fxMove : MonoBehaviour
 		startTr = transform.GetChild (0).localPosition;
 		stopTr = transform.GetChild (1).localPosition;
 		if (!isLinearMove) {
-			r = 1f - Mathf.Sin (3.14159274f * Mathf.PingPong (timer * timeToMove, 1f) + 1.57079637f);
+			r = 1f - Mathf.Sin (Mathf.PI * Mathf.PingPong (timer * timeToMove, 1f) + Mathf.PI / 2);
 			r *= 0.5f;
 		} else {
 			r = Mathf.PingPong (timer * timeToMove, 1f);

@@ -66,7 +66,7 @@ public class fxRotate : MonoBehaviour
 			if (this.linearMove) {
 				r = Mathf.PingPong (this.currentTime / (this.timeToMove * 0.5f), 1f);
 			} else {
-				r = 1f - Mathf.Sin (3.14159274f * Mathf.PingPong (this.currentTime / (this.timeToMove * 0.5f), 1f) + 1.57079637f);
+				r = 1f - Mathf.Sin (Mathf.PI * Mathf.PingPong (this.currentTime / (this.timeToMove * 0.5f), 1f) + Mathf.PI / 2);
 				r *= 0.5f;
 			}
 			float curAngle = Mathf.Lerp (0f, this.angleBetween, r);
